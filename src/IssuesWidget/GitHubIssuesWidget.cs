@@ -17,7 +17,7 @@ namespace Dashik.Widgets.GitHub.IssuesWidget;
 public class GitHubIssuesWidget : IWidget, IWidgetSettings, IWidgetUpdate
 {
     private GitHubSettings _settings = new();
-    private readonly GitHubClient _client;
+    private GitHubClient _client;
 
     public GithubIssuesViewModel ViewModel { get; }
 
@@ -35,6 +35,7 @@ public class GitHubIssuesWidget : IWidget, IWidgetSettings, IWidgetUpdate
     public Task InitializeAsync(WidgetInitInfo initInfo, CancellationToken cancellationToken = default)
     {
         _settings = initInfo.GetSettings<GitHubSettings>();
+        _client = new GitHubClient(new ProductHeaderValue("dashik-widgets"), new Uri(_settings.ApiUrl));
 
         // Without a token the client stays anonymous, which still works for public searches.
         if (!string.IsNullOrEmpty(_settings.Token))
