@@ -50,20 +50,24 @@ namespace Dashik.Sdk.Widgets
     }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class WidgetInfoAttribute(string id, string name) : Attribute
+    public sealed class WidgetInfoAttribute : Attribute
     {
-        public string Id => id;
-        public string Name => name;
+        public WidgetInfoAttribute(string id, string name)
+        {
+        }
+
         public WidgetCategory Category { get; set; }
         public string Description { get; set; }
         public Type SettingsType { get; set; }
         public Type InfoType { get; set; }
     }
 
-    public class WidgetInfo(WidgetInfoAttribute infoAttribute, Type widgetType)
+    public class WidgetInfo
     {
-        public WidgetInfoAttribute Attribute => infoAttribute;
-        public Type WidgetType => widgetType;
+        public WidgetInfo(WidgetInfoAttribute infoAttribute, Type widgetType)
+        {
+        }
+
         public IImage Icon { get; protected set; }
     }
 }
