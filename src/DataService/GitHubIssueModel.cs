@@ -46,6 +46,7 @@ public sealed class GitHubIssueModel
 
     public GitHubIssueModel(Issue issue)
     {
+        Id = issue.Id;
         Number = issue.Number;
         Title = issue.Title;
         HtmlUrl = issue.HtmlUrl;
