@@ -35,14 +35,14 @@ public sealed class GithubIssuesViewModel : ReactiveObject
 
     public IReactiveCommand<GitHubIssueModel, Unit> OpenRepositoryCommand { get; }
 
-    private ObservableCollection<GitHubIssueModel> p;
+    private ObservableCollection<GitHubIssueModel> _items;
 
     public ObservableCollection<GitHubIssueModel> Items
     {
-        get => p;
+        get => _items;
         // Replacing the whole collection raises a property change, so bindings pick up the new
         // list without per-item notifications.
-        set => this.RaiseAndSetIfChanged(ref p, value);
+        set => this.RaiseAndSetIfChanged(ref _items, value);
     }
 
     private async Task OpenIssueCommandExecute(GitHubIssueModel issueModel)
