@@ -71,13 +71,13 @@ public sealed class GithubIssuesViewModel : ReactiveObject
     /// <summary>
     /// Opens the issue's repository page, not the author's.
     /// </summary>
-    private async Task OpenRepositoryCommandExecute(GitHubIssueModel userModel)
+    private async Task OpenRepositoryCommandExecute(GitHubIssueModel issueModel)
     {
-        if (string.IsNullOrEmpty(userModel.RepositoryUrl)) return;
+        if (string.IsNullOrEmpty(issueModel.RepositoryUrl)) return;
 
         var mainWindow = _mvvmService.GetMainWindow();
         if (mainWindow == null) return;
 
-        await mainWindow.Launcher.LaunchUriAsync(new Uri(userModel.RepositoryUrl));
+        await mainWindow.Launcher.LaunchUriAsync(new Uri(issueModel.RepositoryUrl));
     }
 }
