@@ -1,7 +1,5 @@
 using Avalonia.Media;
 using Dashik.Sdk.Widgets;
-using Exception = System.Exception;
-using Type = System.Type;
 using Dashik.Sdk.Utils;
 
 namespace Dashik.Widgets.GitHub.IssuesWidget;
