@@ -26,9 +26,9 @@ public static class General
         var repo = uri.Segments[2].TrimEnd('/');
 
         // Query and fragment are left out; only scheme, host and the owner/repo path are kept.
-        UriBuilder b = new UriBuilder(uri.Scheme, uri.Host);
-        b.Path = "/" + owner + "/" + repo;
+        UriBuilder builder = new UriBuilder(uri.Scheme, uri.Host);
+        builder.Path = "/" + owner + "/" + repo;
 
-        return b.ToString();
+        return builder.ToString();
     }
 }
